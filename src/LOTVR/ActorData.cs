@@ -6,7 +6,6 @@ namespace LOTVR
     /// Shared state of a dialogue timeline's actors, kept across scene loads: how often the dialogue has
     /// played and the time to show it at.
     /// </summary>
-    [CreateAssetMenu(fileName = "NewActorData", menuName = "Law of Torts VR/Actor Data")]
     public class ActorData : ScriptableObject
     {
         #region PublicMemberVariables

@@ -24,7 +24,7 @@ namespace LOTVR
         /// <summary>
         /// Entities keyed by ItemName, so that each item keeps one entity whichever scene it is seen in.
         /// </summary>
-        static Dictionary<string, LegalEntity> s_LegalEntities = new Dictionary<string, LegalEntity>();
+        static Dictionary<string, LegalEntity> m_LegalEntities = new Dictionary<string, LegalEntity>();
         #endregion
 
         #region PublicProperties
@@ -44,7 +44,7 @@ namespace LOTVR
         {
             get
             {
-                return s_LegalEntities.Values.Count(entity => !entity.IsDistractor() && entity.SelectionChoice != SelectionChoice.Evidence);
+                return m_LegalEntities.Values.Count(entity => !entity.IsDistractor() && entity.SelectionChoice != SelectionChoice.Evidence);
             }
         }
 
@@ -68,7 +68,7 @@ namespace LOTVR
         [RuntimeInitializeOnLoadMethod(RuntimeInitializeLoadType.BeforeSceneLoad)]
         static void ResetRegistryOnRuntime()
         {
-            s_LegalEntities = new Dictionary<string, LegalEntity>();
+            m_LegalEntities = new Dictionary<string, LegalEntity>();
             UsedEntities = new List<LegalEntity>();
             OnCurrentEntityChanged = new EntityUnityEvent();
         }
@@ -77,7 +77,7 @@ namespace LOTVR
         #region PublicMethods
         public static bool HasLegalEntity(string itemName)
         {
-            return s_LegalEntities.ContainsKey(itemName);
+            return m_LegalEntities.ContainsKey(itemName);
         }
 
         /// <summary>
@@ -86,10 +86,10 @@ namespace LOTVR
         public static LegalEntity GetLegalEntity(LegalEntity legalEntity)
         {
             LegalEntity registered;
-            if (!s_LegalEntities.TryGetValue(legalEntity.ItemName, out registered))
+            if (!m_LegalEntities.TryGetValue(legalEntity.ItemName, out registered))
             {
                 registered = legalEntity;
-                s_LegalEntities.Add(legalEntity.ItemName, registered);
+                m_LegalEntities.Add(legalEntity.ItemName, registered);
             }
             return registered;
         }
@@ -152,7 +152,7 @@ namespace LOTVR
             var counts = new Dictionary<LegalElement, int>();
             foreach (LegalElement element in Enum.GetValues(typeof(LegalElement)))
             {
-                counts[element] = s_LegalEntities.Values.Count(entity => entity.Active && entity.LegalElements.Contains(element));
+                counts[element] = m_LegalEntities.Values.Count(entity => entity.Active && entity.LegalElements.Contains(element));
             }
             return counts;
         }

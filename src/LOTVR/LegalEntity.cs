@@ -7,12 +7,10 @@ namespace LOTVR
     /// The asset of one item in a level: what it is, which legal elements it is evidence of, and the
     /// learner's choice on it.
     /// </summary>
-    [CreateAssetMenu(fileName = "NewLegalEntity", menuName = "Law of Torts VR/Legal Entity")]
     public class LegalEntity : ScriptableObject
     {
         #region PublicMemberVariables
         public string ItemName;
-        [TextArea(3, 6)]
         public string[] ItemDetails;
         public LegalElement[] LegalElements;
         public Sprite Icon;

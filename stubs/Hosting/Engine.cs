@@ -25,11 +25,11 @@ namespace EngineHost
         static bool s_Loading;
         static int s_NextHandle = 1;
 
-        public static float DeltaTime { get; private set; }
-        public static double Now { get; private set; }
-        public static int FrameCount { get; private set; }
         public static bool QuitRequested { get; internal set; }
-        public static Scene ActiveScene { get; private set; }
+        internal static float DeltaTime { get; private set; }
+        internal static double Now { get; private set; }
+        internal static Scene ActiveScene { get; private set; }
+        static int FrameCount { get; set; }
         internal static HashSet<KeyCode> KeysUp { get; private set; } = new HashSet<KeyCode>();
 
         #region Host

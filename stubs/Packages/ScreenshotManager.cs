@@ -10,14 +10,13 @@ public static class ScreenshotManager
     /// <summary>
     /// Writes the texture to Documents/fileName.png and raises OnImageSaved with the file's path.
     /// </summary>
-    public static string SaveImage(Texture2D texture, string fileName)
+    public static void SaveImage(Texture2D texture, string fileName)
     {
         var folder = Environment.GetFolderPath(Environment.SpecialFolder.MyDocuments, Environment.SpecialFolderOption.DoNotVerify);
         Directory.CreateDirectory(folder);
         var path = Path.Combine(folder, fileName + ".png");
         File.WriteAllBytes(path, texture.EncodeToPNG());
         if (OnImageSaved != null) OnImageSaved(path);
-        return path;
     }
 
     internal static void ClearEvents()

@@ -31,7 +31,6 @@ namespace UnityEngine
 
         public Transform root { get { return m_Parent == null ? this : m_Parent.root; } }
         public int childCount { get { return m_Children.Count; } }
-        public Transform GetChild(int index) { return m_Children[index]; }
 
         /// <summary>
         /// Setting the parent keeps the world position and rotation, as the engine does.
