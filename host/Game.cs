@@ -140,12 +140,15 @@ namespace LOTVR.Host
             Console.WriteLine("Scene " + SceneManager.GetActiveScene().name + (player != null ? ", player " + player.name + " at " + player.transform.position : string.Empty));
             foreach (var go in Engine.Objects().Where(g => g.activeInHierarchy).ToArray())
             {
-                var text = go.GetComponent<Text>() != null ? go.GetComponent<Text>().text : go.GetComponent<TextMeshProUGUI>() != null ? go.GetComponent<TextMeshProUGUI>().text : null;
+                var label = go.GetComponent<Text>();
+                var mesh = go.GetComponent<TextMeshProUGUI>();
+                var text = label != null ? label.text : mesh != null ? mesh.text : null;
                 if (string.IsNullOrEmpty(text)) continue;
                 float alpha = 1f;
                 for (var t = go.transform; t != null; t = t.parent)
                 {
-                    if (t.GetComponent<CanvasGroup>() != null) alpha *= t.GetComponent<CanvasGroup>().alpha;
+                    var group = t.GetComponent<CanvasGroup>();
+                    if (group != null) alpha *= group.alpha;
                 }
                 Console.WriteLine("  " + go.name + ": " + text + (alpha < 1f ? string.Format(" (alpha {0:0.00})", alpha) : string.Empty));
             }

@@ -83,9 +83,8 @@ namespace UnityEngine
 
         public static T Load<T>(string path) where T : Object
         {
-            var file = Directory.Exists(Path.GetDirectoryName(Path.Combine(Root, path)))
-                ? Directory.GetFiles(Path.GetDirectoryName(Path.Combine(Root, path)), Path.GetFileName(path) + ".*").FirstOrDefault()
-                : null;
+            var folder = Path.GetDirectoryName(Path.Combine(Root, path));
+            var file = Directory.Exists(folder) ? Directory.GetFiles(folder, Path.GetFileName(path) + ".*").FirstOrDefault() : null;
             return file == null ? null : LoadFile(file, typeof(T)) as T;
         }
 
