@@ -38,6 +38,21 @@ namespace LOTVR.Tests
         }
 
         [Fact]
+        public void TimerStopsOutsideTheLevelsAndGoesOnInTheNext()
+        {
+            Play.Level();
+            Play.Load("MainMenu");
+            float left = TimeManager.Instance.CustomTime.RawTime;
+            Play.Wait(130f);
+            Assert.Equal(left, TimeManager.Instance.CustomTime.RawTime);
+            Assert.DoesNotContain("Exception", Play.Output);
+
+            Play.Load("Marina");
+            Play.Wait(1f);
+            Assert.True(TimeManager.Instance.CustomTime.RawTime > left);
+        }
+
+        [Fact]
         public void ClockHandsFollowCustomOrSystemTime()
         {
             Play.Level();

@@ -118,6 +118,7 @@ namespace LOTVR
                     Instance.StartCoroutine(StartTimer());
                     break;
                 default:
+                    Instance.StopAllCoroutines();
                     Debug.LogWarning("Scene type not recognized/implemented.");
                     break;
             }
