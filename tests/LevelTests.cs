@@ -25,7 +25,8 @@ namespace LOTVR.Tests
             Play.Click("WetFloor");
             receptionist.Interact();
             Assert.True(Play.Active("EntityView"));
-            Play.Wait(5f);
+            // The time ends at 120 s, before the timeline would end by itself at 121 s.
+            Play.Wait(3.5f);
 
             Assert.Equal(1, ended);
             Assert.False(receptionist.playableDirector.state == UnityEngine.Playables.PlayState.Playing);

@@ -1,6 +1,6 @@
 // Stand-in for the game engine's runtime services: Time, Debug (to the console), Input, PlayerPrefs (kept
-// in memory), Resources (reading the Resources folder copied beside the build), Screen, Application, Canvas
-// and the attributes that scripts carry.
+// in memory), Resources (reading the Resources folder copied beside the build), Screen, Application, Canvas,
+// AudioMixerGroup, the assertions namespace and the attributes that scripts carry.
 using System.Reflection;
 using System.Text.Json;
 using EngineHost;
@@ -10,7 +10,6 @@ namespace UnityEngine
     public static class Time
     {
         public static float deltaTime { get { return Engine.DeltaTime; } }
-        public static float time { get { return (float)Engine.Now; } }
     }
 
     public static class Debug

@@ -32,10 +32,7 @@ namespace UnityEngine
         public Transform root { get { return m_Parent == null ? this : m_Parent.root; } }
         public int childCount { get { return m_Children.Count; } }
 
-        /// <summary>
-        /// Setting the parent keeps the world position and rotation, as the engine does.
-        /// </summary>
-        public Transform parent { get { return m_Parent; } set { SetParent(value, true); } }
+        public Transform parent { get { return m_Parent; } }
 
         public void SetParent(Transform parent, bool worldPositionStays = true)
         {
