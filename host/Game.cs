@@ -1,7 +1,9 @@
+using DaydreamElements.Main;
 using EngineHost;
 using Google.ProtocolBuffers;
 using UnityEngine;
 using UnityEngine.EventSystems;
+using UnityEngine.Playables;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using TMPro;
@@ -132,13 +134,15 @@ namespace LOTVR.Host
         }
 
         /// <summary>
-        /// Prints the scene, the player and every text that is active, with its alpha where it is faded.
+        /// Prints the scene, the player and every text that is active, with its alpha where it is faded, then
+        /// what else is seen: the clock's time, outlines, item indicators, the screen fade and live timelines.
         /// </summary>
         static void Look()
         {
             var player = PlayerManager.GetPlayer();
             Console.WriteLine("Scene " + SceneManager.GetActiveScene().name + (player != null ? ", player " + player.name + " at " + player.transform.position : string.Empty));
-            foreach (var go in Engine.Objects().Where(g => g.activeInHierarchy).ToArray())
+            var objects = Engine.Objects().Where(g => g.activeInHierarchy).ToArray();
+            foreach (var go in objects)
             {
                 var label = go.GetComponent<Text>();
                 var mesh = go.GetComponent<TextMeshProUGUI>();
@@ -152,6 +156,29 @@ namespace LOTVR.Host
                 }
                 Console.WriteLine("  " + go.name + ": " + text + (alpha < 1f ? string.Format(" (alpha {0:0.00})", alpha) : string.Empty));
             }
+            foreach (var go in objects)
+            {
+                var clock = go.GetComponent<Clock>();
+                if (clock != null) Console.WriteLine(string.Format("  {0} shows {1:00}:{2:00}:{3:00}", go.name, Hand(clock.hours, 12) == 0 ? 12 : Hand(clock.hours, 12), Hand(clock.minutes, 60), Hand(clock.seconds, 60)));
+                var renderer = go.GetComponent<Renderer>();
+                if (renderer != null && renderer.material.GetFloat("_Outline") > 0) Console.WriteLine(string.Format("  {0} outlined, width {1:0.00}", go.name, renderer.material.GetFloat("_Outline")));
+                if (go.name.EndsWith("Indicator")) Console.WriteLine("  " + go.name + " shows");
+                var fade = go.GetComponent<ScreenFade>();
+                if (fade != null && fade.FadeColor.a > 0) Console.WriteLine("  " + go.name + " " + fade.FadeColor);
+                var director = go.GetComponent<PlayableDirector>();
+                if (director != null && director.playableGraph.IsValid())
+                {
+                    Console.WriteLine(string.Format("  {0} timeline {1} at {2:0.00} s, speed {3}", go.name, director.state, director.time, director.playableGraph.GetRootPlayable(0).GetSpeed()));
+                }
+            }
+        }
+
+        /// <summary>
+        /// The whole units a clock hand points at, of unitsPerTurn in a turn; the hands turn with negative Z.
+        /// </summary>
+        static int Hand(Transform hand, int unitsPerTurn)
+        {
+            return (int)(Mathf.Repeat(1e-3f - hand.localRotation.eulerAngles.z, 360f) / 360f * unitsPerTurn);
         }
     }
 }

@@ -81,11 +81,9 @@ namespace LOTVR.Tests
             Assert.Equal(new Vector3(-1, 0, -3), ball.transform.localPosition);
 
             Play.Click("Ball");
-            Assert.Contains("Scene 'Park' couldn't be loaded", Play.Output);
-            EngineHost.Engine.RegisterScene("Park", null);
-            ball.TeleportRandomly();
-            Play.Wait(0.05f);
             Assert.Equal("Park", SceneManager.GetActiveScene().name);
+            Play.Click("Ball");
+            Assert.Equal("Hospital", SceneManager.GetActiveScene().name);
         }
 
         [Fact]
