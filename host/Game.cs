@@ -159,9 +159,14 @@ namespace LOTVR.Host
             foreach (var go in objects)
             {
                 var clock = go.GetComponent<Clock>();
-                if (clock != null) Console.WriteLine(string.Format("  {0} shows {1:00}:{2:00}:{3:00}", go.name, Hand(clock.hours, 12) == 0 ? 12 : Hand(clock.hours, 12), Hand(clock.minutes, 60), Hand(clock.seconds, 60)));
+                if (clock != null)
+                {
+                    int hour = Hand(clock.hours, 12);
+                    Console.WriteLine(string.Format("  {0} shows {1:00}:{2:00}:{3:00}", go.name, hour == 0 ? 12 : hour, Hand(clock.minutes, 60), Hand(clock.seconds, 60)));
+                }
                 var renderer = go.GetComponent<Renderer>();
-                if (renderer != null && renderer.material.GetFloat("_Outline") > 0) Console.WriteLine(string.Format("  {0} outlined, width {1:0.00}", go.name, renderer.material.GetFloat("_Outline")));
+                float outline = renderer != null ? renderer.material.GetFloat("_Outline") : 0f;
+                if (outline > 0) Console.WriteLine(string.Format("  {0} outlined, width {1:0.00}", go.name, outline));
                 if (go.name.EndsWith("Indicator")) Console.WriteLine("  " + go.name + " shows");
                 var fade = go.GetComponent<ScreenFade>();
                 if (fade != null && fade.FadeColor.a > 0) Console.WriteLine("  " + go.name + " " + fade.FadeColor);
