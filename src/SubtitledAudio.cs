@@ -27,13 +27,13 @@ public class SubtitledAudio : ScriptableObject
 
         //get the average
         int count = 0;
-        for (int i = 0; i < waveformData.Length; i++)
+        for (int i = 0; i < waveformData.Length && s < size; i++)
         {
             waveform[s] += Mathf.Abs(waveformData[i]);
             count++;
-            // A bucket closes after _samples + 1 values, so the walk can run past size buckets and
-            // index out of range on long clips.
-            if (count > _samples)
+            // A bucket closes after _samples values; the values left over once size buckets are
+            // closed are not drawn.
+            if (count >= _samples)
             {
                 if (maxVal < waveform[s])
                 {
@@ -46,9 +46,9 @@ public class SubtitledAudio : ScriptableObject
 
         for (int i = 0; i < size; i++)
         {
-            // Normalised against the loudest closed bucket; sat above 1 lowers every bar, and
-            // maxVal of 0 for a silent clip divides by zero.
-            waveform[i] = waveform[i] / (maxVal * sat);
+            // Normalised against the loudest closed bucket; sat above 1 lowers every bar, and a
+            // silent clip gives flat bars.
+            waveform[i] = maxVal > 0f ? waveform[i] / (maxVal * sat) : 0f;
             if (waveform[i] > 1f)
             {
                 waveform[i] = 1f;

@@ -69,6 +69,7 @@ namespace LOTVR.Tests
 
             Play.Load("Hospital");
             timeline = Play.Get<DialogTimelineBehaviour>("Receptionist");
+            Assert.Equal(new[] { timeline }, DialogTimelineBehaviour.DialogDictionary.Keys);
             timeline.OnPostDialogInteraction.AddListener(() => post++);
             Assert.Equal(4.0, timeline.playableDirector.time);
             Assert.Equal(0.0, timeline.playableDirector.playableGraph.GetRootPlayable(0).GetSpeed());

@@ -18,6 +18,8 @@ namespace LOTVR.Tests
             return view;
         }
 
+        static Color Icon(string element) { return Play.Get<Image>(element + "Icon").canvasRenderer.GetColor(); }
+
         [Fact]
         public void GazedItemOutlinesAndClickOpensItsEntity()
         {
@@ -25,7 +27,7 @@ namespace LOTVR.Tests
             var voice = GameObject.FindWithTag("Player").GetComponent<AudioSource>();
 
             Play.Do("gaze WetFloor");
-            Assert.Equal(0.5f * Vector2.Distance(Camera.main.transform.position, new Vector3(2, 0, 4)), Play.Outline("WetFloor"), 4);
+            Assert.Equal(0.5f * Vector3.Distance(Camera.main.transform.position, new Vector3(2, 0, 4)), Play.Outline("WetFloor"), 4);
             Play.Do("click");
 
             Assert.Equal("Wet Floor", EntityController.Instance.CurrentEntity.ItemName);
@@ -56,6 +58,8 @@ namespace LOTVR.Tests
             Assert.Contains("plays Correct", Play.Output);
             Assert.Contains(entity, EntityController.UsedEntities);
             Assert.Equal((1, 0), (s_Confirmed, s_Ignored));
+            Play.Wait(0.2f);
+            Assert.Equal(Color.green, Icon("Breach"));
 
             Play.Click("Close");
 
@@ -72,10 +76,15 @@ namespace LOTVR.Tests
             Assert.Equal(Color.red, Play.Get<Image>("Ignore").color);
             Assert.Contains("plays Wrong", Play.Output);
             Assert.Equal((0, 1), (s_Confirmed, s_Ignored));
+            Play.Wait(0.2f);
+            Assert.Equal(Color.red, Icon("Distractor"));
 
             Play.Click("Close", "Vending", "Evidence");
 
             Assert.Equal(Color.red, Play.Get<Image>("Evidence").color);
+            Play.Wait(0.2f);
+            var duty = Icon("DutyOfCare");
+            Assert.Equal((1f, 0f, 0f), (duty.r, duty.g, duty.b));
             Assert.Equal((0, 2), (s_Confirmed, s_Ignored));
             Assert.Equal(new[] { "Duty Roster", "Vending Machine" }, EntityController.UsedEntities.Select(e => e.ItemName));
         }

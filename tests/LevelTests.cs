@@ -30,6 +30,8 @@ namespace LOTVR.Tests
 
             Assert.Equal(1, ended);
             Assert.False(receptionist.playableDirector.state == UnityEngine.Playables.PlayState.Playing);
+            Assert.Null(DialogTimelineBehaviour.CurrentPlayableDirector);
+            Assert.True(Play.Raycaster.enabled);
             Assert.False(Play.Active("EntityView") || Play.Active("EntityCount"));
             Assert.True(Play.Active("FinalScore") && Play.Active("Save"));
             Assert.False(Play.Active("Resume"));

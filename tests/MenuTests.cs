@@ -1,3 +1,4 @@
+using System.Reflection;
 using LOTVR.Main;
 using UnityEngine;
 using UnityEngine.Events;
@@ -54,11 +55,14 @@ namespace LOTVR.Tests
         {
             Play.Menu();
             Play.FinishTutorial();
+            // The contextual image is optional; the steps still toggle their objects without it.
+            typeof(InstructionsView).GetField("contextualImage", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(Play.Get<InstructionsView>("Instructions"), null);
 
             Play.Click("Tutorial");
 
             Assert.Equal("E N T I T Y   C O U N T", Play.Text("Subtitle"));
             Assert.False(Play.Active("Continue") || Play.Active("Tutorial") || Play.Active("Credits"));
+            Assert.True(Play.Active("Next") && Play.Active("EntityCountSample"));
         }
 
         [Fact]

@@ -24,6 +24,11 @@ namespace LOTVR.Tests
             ResonanceAudioManager.PlayAudio(Host.Scenes.Clip("Chime", 0.1f));
             ResonanceAudioManager.PlayAudio("Chime");
             Assert.Equal(2, Play.Output.Split("plays Chime").Length - 1);
+
+            Play.Level();
+            new GameObject("Audio").AddComponent<ResonanceAudioManager>();
+            ResonanceAudioManager.PlayAudio(Params.HoverAudio);
+            Assert.Equal("Hover", GameObject.Find("ResonanceAudioSource").GetComponent<AudioSource>().clip.name);
         }
 
         [Fact]
@@ -108,6 +113,7 @@ namespace LOTVR.Tests
             var waveform = SubtitledAudio.GetWaveform(clip, 10, 1f);
             Assert.Equal(1f, waveform[0]);
             Assert.Equal(0.5f, waveform[6], 3);
+            Assert.Equal(0.5f, waveform[9], 3);
 
             var texture = SubtitledAudio.PaintWaveformSpectrum(new[] { 1f, 0.5f, 0f }, 8, Color.red);
             Assert.Equal(Color.red, texture.GetPixel(1, 6));

@@ -172,8 +172,8 @@ namespace LOTVR
         }
 
         /// <summary>
-        /// Runs over every instance ever registered, so the static dictionary must not contain
-        /// destroyed components.
+        /// Runs over every registered instance; OnDestroy takes destroyed components out of the
+        /// static dictionary.
         /// </summary>
         public static void ForceStopScheduledRoutines()
         {
@@ -203,6 +203,8 @@ namespace LOTVR
             {
                 StopCoroutine(cachedSequence);
                 cachedSequence = null;
+                CurrentPlayableDirector = null;
+                ToggleRaycastPointers(true);
             }
         }
 
@@ -271,6 +273,11 @@ namespace LOTVR
         private void OnApplicationQuit()
         {
             ResetActorData();
+        }
+
+        private void OnDestroy()
+        {
+            DialogDictionary.Remove(this);
         }
 
         private static void ResetActorData()

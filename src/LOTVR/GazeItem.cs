@@ -87,6 +87,16 @@ namespace LOTVR
             }
         }
 
+        //Resub to events when enabled again after Start
+        private void OnEnable()
+        {
+            if (m_cachedLegalEntity != null && !EntityController.UsedEntities.Contains(legalEntity))
+            {
+                TimeManager.Instance.OnTimeWarning.AddListener(OnTimeWarning);
+                TimeManager.Instance.OnTimeEnded.AddListener(OnTimeEnded);
+            }
+        }
+
         //Unsub from events
         private void OnDisable()
         {
@@ -126,7 +136,7 @@ namespace LOTVR
             }
 
             // Runs after listeners are added; a deactivated item fires OnDisable and drops them
-            // again.
+            // until OnEnable adds them again.
             gameObject.SetActive(activeOnStart);
         }
 
@@ -152,8 +162,7 @@ namespace LOTVR
         {
             if (m_Material != null)
             {
-                // Vector2.Distance ignores the z axis of both positions.
-                float distance = Vector2.Distance(Camera.main.transform.position, transform.position);
+                float distance = Vector3.Distance(Camera.main.transform.position, transform.position);
                 // Outline grows with distance so far items stay visible, e.g. 4 units gives 2.
                 m_Material.SetFloat("_Outline", gazedAt ? 0.5f*distance : 0.0f);
             }

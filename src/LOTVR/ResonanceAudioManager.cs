@@ -34,15 +34,18 @@ namespace LOTVR
             {
                 if (instance == null)
                 {
-                    // A manager already placed in the scene is reused, but the audio source and
-                    // clip dictionary are only built on the creation path below.
+                    // A manager already placed in the scene is reused; the audio source and clip
+                    // dictionary are built once, whichever way the manager was found.
                     instance = FindObjectOfType<ResonanceAudioManager>();
                     if (instance == null)
                     {
                         GameObject o = new GameObject(typeof(ResonanceAudioManager).Name);
                         instance = o.AddComponent<ResonanceAudioManager>();
                         DontDestroyOnLoad(o);
+                    }
 
+                    if (m_AudioSource == null)
+                    {
                         //Create play audio source at runtime if missing.
                         GameObject v = new GameObject("ResonanceAudioSource");
                         m_AudioSource = v.AddComponent<AudioSource>();
@@ -135,9 +138,9 @@ namespace LOTVR
 
             if (ac == null)
             {
-                // Add runs only when no entry exists, so the first clip seen under a name stays
-                // cached; the passed clip is still the one returned and played.
-                m_AudioClipDict.Add(clip.name, clip);
+                // Set only when no clip is cached under the name, so the first clip seen under a
+                // name stays cached; the passed clip is still the one returned and played.
+                m_AudioClipDict[clip.name] = clip;
             }
 
             return clip;

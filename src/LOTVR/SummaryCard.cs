@@ -79,19 +79,13 @@ namespace LOTVR
                     {
                         if (crossFade)
                         {
-                            // Only RGB is tweened here (useAlpha false). The dimming is applied by
-                            // the separate CrossFadeAlpha calls below.
-                            dutyOfCareImage.CrossFadeColor(incorrectColor, m_FadeDuration, true, false);
-                            breachImage.CrossFadeColor(incorrectColor, m_FadeDuration, true, false);
-                            causationImage.CrossFadeColor(incorrectColor, m_FadeDuration, true, false);
-                            defencesImage.CrossFadeColor(incorrectColor, m_FadeDuration, true, false);
-                            distractorImage.CrossFadeColor(neutralColor, m_FadeDuration, true, false);
-
-                            dutyOfCareImage.CrossFadeAlpha(m_DisabledAlpha, m_FadeDuration, true);
-                            breachImage.CrossFadeAlpha(m_DisabledAlpha, m_FadeDuration, true);
-                            causationImage.CrossFadeAlpha(m_DisabledAlpha, m_FadeDuration, true);
-                            defencesImage.CrossFadeAlpha(m_DisabledAlpha, m_FadeDuration, true);
-                            distractorImage.CrossFadeAlpha(m_DisabledAlpha, m_FadeDuration, true);
+                            // Colour and dimming are tweened in one fade (useAlpha true), because a
+                            // second fade on the same graphic would replace the first.
+                            dutyOfCareImage.CrossFadeColor(GetColorAtAlpha(incorrectColor, m_DisabledAlpha), m_FadeDuration, true, true);
+                            breachImage.CrossFadeColor(GetColorAtAlpha(incorrectColor, m_DisabledAlpha), m_FadeDuration, true, true);
+                            causationImage.CrossFadeColor(GetColorAtAlpha(incorrectColor, m_DisabledAlpha), m_FadeDuration, true, true);
+                            defencesImage.CrossFadeColor(GetColorAtAlpha(incorrectColor, m_DisabledAlpha), m_FadeDuration, true, true);
+                            distractorImage.CrossFadeColor(GetColorAtAlpha(neutralColor, m_DisabledAlpha), m_FadeDuration, true, true);
                         }
                         else
                         {
@@ -113,17 +107,11 @@ namespace LOTVR
                         {
                             // Each icon lights up in correctColor at full alpha only if the entity
                             // carries that element. Otherwise it becomes neutral and dimmed.
-                            dutyOfCareImage.CrossFadeColor(GetEntityImageColor(entity.LegalElements.Contains(LegalElement.DutyOfCare)), m_FadeDuration, true, false);
-                            breachImage.CrossFadeColor(GetEntityImageColor(entity.LegalElements.Contains(LegalElement.Breach)), m_FadeDuration, true, false);
-                            causationImage.CrossFadeColor(GetEntityImageColor(entity.LegalElements.Contains(LegalElement.CausationAndRemoteness)), m_FadeDuration, true, false);
-                            defencesImage.CrossFadeColor(GetEntityImageColor(entity.LegalElements.Contains(LegalElement.Defence)), m_FadeDuration, true, false);
-                            distractorImage.CrossFadeColor(neutralColor, m_FadeDuration, true, false);
-
-                            dutyOfCareImage.CrossFadeAlpha(GetEntityImageAlpha(entity.LegalElements.Contains(LegalElement.DutyOfCare)), m_FadeDuration, true);
-                            breachImage.CrossFadeAlpha(GetEntityImageAlpha(entity.LegalElements.Contains(LegalElement.Breach)), m_FadeDuration, true);
-                            causationImage.CrossFadeAlpha(GetEntityImageAlpha(entity.LegalElements.Contains(LegalElement.CausationAndRemoteness)), m_FadeDuration, true);
-                            defencesImage.CrossFadeAlpha(GetEntityImageAlpha(entity.LegalElements.Contains(LegalElement.Defence)), m_FadeDuration, true);
-                            distractorImage.CrossFadeAlpha(m_DisabledAlpha, m_FadeDuration, true);
+                            dutyOfCareImage.CrossFadeColor(GetColorAtAlpha(GetEntityImageColor(entity.LegalElements.Contains(LegalElement.DutyOfCare)), GetEntityImageAlpha(entity.LegalElements.Contains(LegalElement.DutyOfCare))), m_FadeDuration, true, true);
+                            breachImage.CrossFadeColor(GetColorAtAlpha(GetEntityImageColor(entity.LegalElements.Contains(LegalElement.Breach)), GetEntityImageAlpha(entity.LegalElements.Contains(LegalElement.Breach))), m_FadeDuration, true, true);
+                            causationImage.CrossFadeColor(GetColorAtAlpha(GetEntityImageColor(entity.LegalElements.Contains(LegalElement.CausationAndRemoteness)), GetEntityImageAlpha(entity.LegalElements.Contains(LegalElement.CausationAndRemoteness))), m_FadeDuration, true, true);
+                            defencesImage.CrossFadeColor(GetColorAtAlpha(GetEntityImageColor(entity.LegalElements.Contains(LegalElement.Defence)), GetEntityImageAlpha(entity.LegalElements.Contains(LegalElement.Defence))), m_FadeDuration, true, true);
+                            distractorImage.CrossFadeColor(GetColorAtAlpha(neutralColor, m_DisabledAlpha), m_FadeDuration, true, true);
                         }
                         else
                         {
@@ -147,17 +135,11 @@ namespace LOTVR
 
                     if (crossFade)
                     {
-                        dutyOfCareImage.CrossFadeColor(neutralColor, m_FadeDuration, true, false);
-                        breachImage.CrossFadeColor(neutralColor, m_FadeDuration, true, false);
-                        causationImage.CrossFadeColor(neutralColor, m_FadeDuration, true, false);
-                        defencesImage.CrossFadeColor(neutralColor, m_FadeDuration, true, false);
-                        distractorImage.CrossFadeColor(entityCorrect ? correctColor : incorrectColor, m_FadeDuration, true, false);
-
-                        dutyOfCareImage.CrossFadeAlpha(m_DisabledAlpha, m_FadeDuration, true);
-                        breachImage.CrossFadeAlpha(m_DisabledAlpha, m_FadeDuration, true);
-                        causationImage.CrossFadeAlpha(m_DisabledAlpha, m_FadeDuration, true);
-                        defencesImage.CrossFadeAlpha(m_DisabledAlpha, m_FadeDuration, true);
-                        distractorImage.CrossFadeAlpha(m_EnabledAlpha, m_FadeDuration, true);
+                        dutyOfCareImage.CrossFadeColor(GetColorAtAlpha(neutralColor, m_DisabledAlpha), m_FadeDuration, true, true);
+                        breachImage.CrossFadeColor(GetColorAtAlpha(neutralColor, m_DisabledAlpha), m_FadeDuration, true, true);
+                        causationImage.CrossFadeColor(GetColorAtAlpha(neutralColor, m_DisabledAlpha), m_FadeDuration, true, true);
+                        defencesImage.CrossFadeColor(GetColorAtAlpha(neutralColor, m_DisabledAlpha), m_FadeDuration, true, true);
+                        distractorImage.CrossFadeColor(GetColorAtAlpha(entityCorrect ? correctColor : incorrectColor, m_EnabledAlpha), m_FadeDuration, true, true);
                     }
                     else
                     {

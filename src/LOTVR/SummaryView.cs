@@ -89,10 +89,12 @@ namespace LOTVR
         }
 
         /// <summary>
-        /// This subscribes on every enable, but the handler is only removed in OnDestroy.
+        /// The handler is taken off before it is added, so enabling again does not add it twice;
+        /// OnDestroy removes it.
         /// </summary>
         private void OnEnable()
         {
+            ScreenshotManager.OnScreenshotSaved -= ScreenshotManager_OnScreenshotSaved;
             ScreenshotManager.OnScreenshotSaved += ScreenshotManager_OnScreenshotSaved;
         }
 

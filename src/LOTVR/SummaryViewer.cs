@@ -41,6 +41,7 @@ namespace LOTVR
 
         private void OnEnable()
         {
+            ScreenshotManager.OnImageSaved -= ImageSaved;
             ScreenshotManager.OnImageSaved += ImageSaved;
         }
 

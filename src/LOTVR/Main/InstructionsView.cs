@@ -120,6 +120,7 @@ namespace LOTVR.Main
 
         int m_TutorialIndex = SENTINEL;
         Coroutine m_CachedLerpCoroutine;
+        Coroutine m_CachedFadeCoroutine;
 
         [Tooltip("Transition speed for panel animation to reach the next transition.")]
         [SerializeField, Range(0, 2f)]
@@ -227,7 +228,11 @@ namespace LOTVR.Main
                 // Fade in header visuals
                 if (m_HeaderPanelCG.alpha != 1f)
                 {
-                    StartCoroutine(FadeCanvasAlpha(m_HeaderPanelCG, 1f));
+                    if (m_CachedFadeCoroutine != null)
+                    {
+                        StopCoroutine(m_CachedFadeCoroutine);
+                    }
+                    m_CachedFadeCoroutine = StartCoroutine(FadeCanvasAlpha(m_HeaderPanelCG, 1f));
                 }
 
                 // Set header of the subtitle
@@ -289,7 +294,11 @@ namespace LOTVR.Main
             // Fade out the header if not the first instruction
             if (m_TutorialIndex > 0 && m_HeaderPanelCG.alpha != 0f)
             {
-                StartCoroutine(FadeCanvasAlpha(m_HeaderPanelCG, 0f));
+                if (m_CachedFadeCoroutine != null)
+                {
+                    StopCoroutine(m_CachedFadeCoroutine);
+                }
+                m_CachedFadeCoroutine = StartCoroutine(FadeCanvasAlpha(m_HeaderPanelCG, 0f));
             }
 
             UpdateTextDisplays(td);
@@ -309,9 +318,8 @@ namespace LOTVR.Main
         /// <param name="td"></param>
         private void HandleAnimation(TutorialData td)
         {
-            // Without a contextual image, no step's objects are toggled, including the count,
-            // summary, door and Next button.
-            if(contextualImage == null)
+            // Without a contextual image, the None and Spinner steps have nothing to toggle.
+            if(contextualImage == null && (td.TutorialAnimation == TutorialAnimation.None || td.TutorialAnimation == TutorialAnimation.Spinner))
             {
                 return;
             }
