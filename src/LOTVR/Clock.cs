@@ -53,17 +53,17 @@ namespace LOTVR
                 m_time += durationInSeconds;
                 // Wraps once only and only upward; a negative total, or a step longer than a day,
                 // stays outside the range. Readers use Mathf.Repeat, so the display still wraps.
-                if (m_time > 24 * 60 * 60) m_time -= (24 * 60 * 60);
+                if (m_time > 24 * m_hourInSeconds) m_time -= (24 * m_hourInSeconds);
             }
 
             public void AddMinutes(float durationInMinutes)
             {
-                AddSeconds(durationInMinutes * 60);
+                AddSeconds(durationInMinutes * m_minuteInSeconds);
             }
 
             public void AddHours(float durationInHours)
             {
-                AddSeconds(durationInHours * 60 * 60);
+                AddSeconds(durationInHours * m_hourInSeconds);
             }
 
             public void SetTime(int hour, int minute, int second)
