@@ -95,12 +95,10 @@ namespace LOTVR
                 int intMinutes = Mathf.FloorToInt(Minutes);
                 int intSeconds = Mathf.FloorToInt(Seconds);
 
-                string time_string = string.Format("{0}:{1}:{2}",
+                return string.Format("{0}:{1}:{2}",
                     intHours.ToString("00"),
                     intMinutes.ToString("00"),
                     intSeconds.ToString("00"));
-
-                return time_string;
             }
 
             public string ToStandardTime()
@@ -113,13 +111,11 @@ namespace LOTVR
                 float standardHours = intHours % 12;
                 string morningPostfix = intHours >= 12 ? "PM" : "AM";
 
-                string time_string = string.Format("{0}:{1}:{2} {3}",
+                return string.Format("{0}:{1}:{2} {3}",
                     standardHours.ToString("00"),
                     intMinutes.ToString("00"),
                     intSeconds.ToString("00"),
                     morningPostfix);
-
-                return time_string;
             }
         }
 

@@ -100,10 +100,7 @@ namespace LOTVR
 
         private void ScreenshotManager_OnScreenshotSaved(string obj)
         {
-            string sceneName = string.Empty;
-
-            sceneName = "SUMMARY SAVED TO MY DOCUMENTS";
-            NotificationManager.Instance.SetNotification(sceneName);
+            NotificationManager.Instance.SetNotification("SUMMARY SAVED TO MY DOCUMENTS");
         }
 
         private void OnDestroy()

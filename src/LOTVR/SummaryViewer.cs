@@ -52,10 +52,7 @@ namespace LOTVR
 
         private void ImageSaved(string obj)
         {
-            string sceneName = string.Empty;
-
-            sceneName = "SUMMARY SAVED TO MY DOCUMENTS";
-            NotificationManager.Instance.SetNotification(sceneName);
+            NotificationManager.Instance.SetNotification("SUMMARY SAVED TO MY DOCUMENTS");
         }
 
         IEnumerator StoreCaptureSummary()
