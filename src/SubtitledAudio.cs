@@ -21,7 +21,7 @@ public class SubtitledAudio : ScriptableObject
         audio.GetData(waveformData, 0);
 
         //fill the sound wave
-        int _samples = waveformData.Length / size;
+        int samplesPerBucket = waveformData.Length / size;
         float maxVal = 0f;
         int s = 0;
 
@@ -31,9 +31,9 @@ public class SubtitledAudio : ScriptableObject
         {
             waveform[s] += Mathf.Abs(waveformData[i]);
             count++;
-            // A bucket closes after _samples values; the values left over once size buckets are
-            // closed are not drawn.
-            if (count >= _samples)
+            // A bucket closes after samplesPerBucket values; the values left over once size buckets
+            // are closed are not drawn.
+            if (count >= samplesPerBucket)
             {
                 if (maxVal < waveform[s])
                 {

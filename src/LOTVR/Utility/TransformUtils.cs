@@ -17,10 +17,10 @@ namespace LOTVR.Utility
 
         public static Quaternion GetRotationFacingTarget(Transform self, Transform target)
         {
-            Vector3 angularVelocity = Quaternion.LookRotation(self.position - target.position).eulerAngles; 
+            Vector3 eulerAngles = Quaternion.LookRotation(self.position - target.position).eulerAngles; 
             // Pitch and roll are zeroed so the result keeps only yaw and stays upright.
-            angularVelocity.x = angularVelocity.z = 0;
-            return Quaternion.Euler(angularVelocity);
+            eulerAngles.x = eulerAngles.z = 0;
+            return Quaternion.Euler(eulerAngles);
         }
     }
 }
