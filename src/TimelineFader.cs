@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using DaydreamElements.Main;
 using UnityEngine;
 using UnityEngine.Events;
-using UnityEngine.EventSystems;
 
 public class TimelineFader : MonoBehaviour
 {
@@ -33,9 +32,6 @@ public class TimelineFader : MonoBehaviour
     IEnumerator Fade(Color? color = null) {
         // Waits one frame before fading starts.
         yield return null;
-        
-        if(EventSystem.current != null) {
-        }
 
         if (screenFade != null) {
             if(color != null) {
