@@ -86,12 +86,9 @@ public class SubtitledAudio : ScriptableObject
     }
 
     /// <summary>
-    /// The TextArea attribute applies to the subtitle field below, not to the summary comment.
-    /// </summary>
-    [TextArea(1, 3)]
-    /// <summary>
     /// Subtitle transcript of the audio clip.
     /// </summary>
+    [TextArea(1, 3)]
     public string subtitle;
     /// <summary>
     /// Audio clip.

@@ -3,12 +3,10 @@ using UnityEngine;
 namespace LOTVR
 {
     /// <summary>
+    /// Simple immutable data structure to store information about voiceline and animation.
     /// Serializable so lists of Dialog can be edited inline on DialogInteractable.
     /// </summary>
     [System.Serializable]
-    /// <summary>
-    /// Simple immutable data structure to store information about voiceline and animation.
-    /// </summary>
     public class Dialog
     {
 

@@ -4,10 +4,10 @@ using UnityEngine.EventSystems;
 
 namespace LOTVR
 {
-    [RequireComponent(typeof(Collider))]
     /// <summary>
     /// An item marked with grawing potential/is a legal entity trigger when the player gazes at it.
     /// </summary>
+    [RequireComponent(typeof(Collider))]
     public class GazeItem : MonoBehaviour
     {
         #region PrivateInspectorVariables
