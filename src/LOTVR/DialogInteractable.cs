@@ -122,7 +122,7 @@ namespace LOTVR
                 yield return new WaitForSeconds(Dialogs[i].TotalDelay);
             }
 
-            //Enable interactions once dialog has finsihed.
+            //Enable interactions once dialog has finished.
             foreach (DialogInteractable actor in InvolvedDialogActors)
             {
                 // Every involved actor is re-enabled, even one that was disabled before the dialog

@@ -5,7 +5,7 @@ using UnityEngine.UI;
 namespace LOTVR
 {
     /// <summary>
-    /// The view to display the leagl entity counts.
+    /// The view to display the legal entity counts.
     /// </summary>
     public class EntityCountView : MonoBehaviour
     {

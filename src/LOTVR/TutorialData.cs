@@ -8,7 +8,7 @@ namespace LOTVR
     [System.Serializable]
     public class TutorialData
     {
-        #region PublicMemberVarsiables
+        #region PublicMemberVariables
 
         /// <summary>
         /// Tutorial step header message. E.g. How to Play
