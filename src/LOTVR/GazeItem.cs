@@ -90,11 +90,7 @@ namespace LOTVR
         //Resub to events when enabled again after Start
         private void OnEnable()
         {
-            if (m_cachedLegalEntity != null && !EntityController.UsedEntities.Contains(legalEntity))
-            {
-                TimeManager.Instance.OnTimeWarning.AddListener(OnTimeWarning);
-                TimeManager.Instance.OnTimeEnded.AddListener(OnTimeEnded);
-            }
+            RegisterTimeEvents();
         }
 
         //Unsub from events
@@ -128,12 +124,7 @@ namespace LOTVR
                 m_cachedLegalEntity = EntityController.GetLegalEntity(legalEntity);
             }
 
-            //Register event if this item has not been used yet
-            if (legalEntity.Active && !EntityController.UsedEntities.Contains(legalEntity))
-            {
-                TimeManager.Instance.OnTimeWarning.AddListener(OnTimeWarning);
-                TimeManager.Instance.OnTimeEnded.AddListener(OnTimeEnded);
-            }
+            RegisterTimeEvents();
 
             // Runs after listeners are added; a deactivated item fires OnDisable and drops them
             // until OnEnable adds them again.
@@ -219,6 +210,19 @@ namespace LOTVR
         #endregion
 
         #region PrivateMethods
+        /// <summary>
+        /// Register event if this item has not been used yet. Only an item whose entity is active
+        /// caches it in Start, so before Start, or for an inactive entity, nothing registers.
+        /// </summary>
+        void RegisterTimeEvents()
+        {
+            if (m_cachedLegalEntity != null && !EntityController.UsedEntities.Contains(legalEntity))
+            {
+                TimeManager.Instance.OnTimeWarning.AddListener(OnTimeWarning);
+                TimeManager.Instance.OnTimeEnded.AddListener(OnTimeEnded);
+            }
+        }
+
         void OnTimeWarning()
         {
             // The warning fires every frame past the threshold, so the listener is removed after
